@@ -1,0 +1,7 @@
+namespace AnalyzerInterface
+{
+    public interface IInstrumentFilter
+    {
+        bool Match(IInstrument instr);
+    }
+}
