@@ -53,6 +53,21 @@ namespace OptionsCache.Tests
         }
 
         [Fact]
+        public void StandardAndNonStandardFlagsShowTheirOwnKind()
+        {
+            Instrument standard = Option(Jan, 100);
+            Instrument nonStandard = Option(Jan, 100);
+            nonStandard.Deliverable.Value = "100 XYZ + cash";
+
+            OptionCategoryFilter standards = new OptionCategoryFilter(ShowOptionCategory.Standard | ShowOptionCategory.Mini);
+            Assert.True(standards.Match(standard));
+            Assert.False(standards.Match(nonStandard));
+            OptionCategoryFilter others = new OptionCategoryFilter(ShowOptionCategory.NON_Standard | ShowOptionCategory.Mini);
+            Assert.False(others.Match(standard));
+            Assert.True(others.Match(nonStandard));
+        }
+
+        [Fact]
         public void VixFilterKeepsStandardMonthlyOptionsAfterTheWeekAhead()
         {
             VIXCalculationOptionFilter filter = new VIXCalculationOptionFilter(Jan);
@@ -114,6 +129,15 @@ namespace OptionsCache.Tests
             Assert.False(new StrikeTypeEqualityComparer().Equals(call, put));
             Assert.False(new ExpirationStrikeTypeEqualityComparer().Equals(call, put));
             Assert.Equal(new[] { call, call105 }, new[] { call105, call }.OrderBy(i => i, new StrikeComparer()));
+        }
+
+        [Fact]
+        public void ExpirationComparerGroupsAChainByDate()
+        {
+            Instrument[] chain = { Option(Jan, 95), Option(Jan, 100), Option(Feb, 100) };
+
+            Assert.Equal(new[] { 2, 1 }, chain.GroupBy(i => i, new ExpirationEqualityComparer()).Select(g => g.Count()));
+            Assert.True(new ExpirationStrikeTypeEqualityComparer().Equals(chain[1], Option(Jan, 100)));
         }
     }
 }

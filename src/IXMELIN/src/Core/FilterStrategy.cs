@@ -18,7 +18,7 @@ namespace OptionsCache
                 return false;
 
             //Check whether the products' properties are equal.
-            return x.Expiration==y.Expiration;
+            return x.Expiration.Value==y.Expiration.Value;
         }
 
         // If Equals() returns true for a pair of objects 
