@@ -30,9 +30,14 @@ namespace OptionsCache
         {
             foreach (PropertyInfo p in type.GetProperties())
             {
-                if (typeof(ISynchronized).IsAssignableFrom(p.PropertyType))
+                if (IsField(p))
                     Store((ISynchronized)p.GetValue(this));
             }
+        }
+
+        internal static bool IsField(PropertyInfo p)
+        {
+            return p.GetIndexParameters().Length == 0 && typeof(ISynchronized).IsAssignableFrom(p.PropertyType);
         }
     }
 }

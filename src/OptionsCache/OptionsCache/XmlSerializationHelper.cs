@@ -20,7 +20,7 @@ namespace OptionsCache
             foreach (object record in records)
             {
                 XElement r = new XElement("Record", new XAttribute("Type", record.GetType().AssemblyQualifiedName));
-                foreach (PropertyInfo p in record.GetType().GetProperties().Where(IsField))
+                foreach (PropertyInfo p in record.GetType().GetProperties().Where(DynamicRecord.IsField))
                 {
                     XDocument value = new XDocument();
                     using (XmlWriter w = value.CreateWriter())
@@ -52,11 +52,6 @@ namespace OptionsCache
                     ((IHistoryCache)cache).Add((IHistoryRecord)record);
             }
             return (T)cache;
-        }
-
-        private static bool IsField(PropertyInfo p)
-        {
-            return p.GetIndexParameters().Length == 0 && typeof(ISynchronized).IsAssignableFrom(p.PropertyType);
         }
 
         private static Type ValueType(PropertyInfo p)
