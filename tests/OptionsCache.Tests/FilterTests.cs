@@ -12,7 +12,7 @@ namespace OptionsCache.Tests
         private static readonly DateTime Jan = new DateTime(2027, 1, 15);
         private static readonly DateTime Feb = new DateTime(2027, 2, 19);
 
-        private static Instrument Option(DateTime expiration, double strike, OptionType type = OptionType.Call, ExpiryType expiry = ExpiryType.EndOfMonth)
+        private static Instrument Option(DateTime expiration, double strike, OptionType type = OptionType.Call, ExpiryType expiry = ExpiryType.Quaterly)
         {
             Instrument i = InstrumentsTests.Make(null, "XYZ" + strike, type == OptionType.Call ? InstrumentType.Call : InstrumentType.Put, "XYZ", strike);
             i.Expiration.Value = expiration;
@@ -28,7 +28,7 @@ namespace OptionsCache.Tests
             Instrument monthly = Option(Jan, 100);
             Instrument weekly = Option(Jan, 100, OptionType.Call, ExpiryType.Weekly);
             Instrument am = Option(Jan, 100, OptionType.Call, ExpiryType.AM);
-            Instrument quarterly = Option(Jan, 100, OptionType.Call, ExpiryType.Quaterly);
+            Instrument endOfMonth = Option(Jan, 100, OptionType.Call, ExpiryType.EndOfMonth);
             Instrument mini = Option(Jan, 100);
             mini.MiniOption.Value = true;
             Instrument other = Option(Jan, 100);
@@ -38,10 +38,10 @@ namespace OptionsCache.Tests
             Assert.True(few.Match(monthly));
             Assert.False(few.Match(weekly));
             Assert.False(few.Match(am));
-            Assert.False(few.Match(quarterly));
+            Assert.False(few.Match(endOfMonth));
             Assert.False(few.Match(mini));
             OptionCategoryFilter all = new OptionCategoryFilter(standards | ShowOptionCategory.Weekly | ShowOptionCategory.AtExpiration | ShowOptionCategory.EndOfMonth | ShowOptionCategory.Mini);
-            Assert.True(new[] { weekly, am, quarterly, mini }.All(all.Match));
+            Assert.True(new[] { weekly, am, endOfMonth, mini }.All(all.Match));
 
             OptionsFilter xyz = new OptionsFilter(standards);
             Assert.True(xyz.Match(other));
@@ -77,7 +77,7 @@ namespace OptionsCache.Tests
             mini.MiniOption.Value = true;
 
             Assert.True(filter.Match(Option(Feb, 100)));
-            Assert.True(filter.Match(Option(Feb, 100, OptionType.Put, ExpiryType.Quaterly)));
+            Assert.True(filter.Match(Option(Feb, 100, OptionType.Put, ExpiryType.EndOfMonth)));
             Assert.False(filter.Match(Option(Jan, 100)));
             Assert.False(filter.Match(Option(Feb, 100, OptionType.Call, ExpiryType.Weekly)));
             Assert.False(filter.Match(nonStandard));
@@ -129,6 +129,7 @@ namespace OptionsCache.Tests
             Assert.False(new StrikeTypeEqualityComparer().Equals(call, put));
             Assert.False(new ExpirationStrikeTypeEqualityComparer().Equals(call, put));
             Assert.Equal(new[] { call, call105 }, new[] { call105, call }.OrderBy(i => i, new StrikeComparer()));
+            Assert.Equal(new[] { call, call105 }, new[] { call105, call }.OrderBy(i => i, new StrikeTypeComparer()));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace OptionsCache
         {
             if (((_oc & ShowOptionCategory.Weekly) == 0) && (or.ExpirType.Value == ExpiryType.Weekly)) return false;
             if (((_oc & ShowOptionCategory.AtExpiration) == 0) && (or.ExpirType.Value == ExpiryType.AM)) return false;
-            if (((_oc & ShowOptionCategory.EndOfMonth) == 0) && (or.ExpirType.Value == ExpiryType.Quaterly)) return false;
+            if (((_oc & ShowOptionCategory.EndOfMonth) == 0) && (or.ExpirType.Value == ExpiryType.EndOfMonth)) return false;
             if (((_oc & ShowOptionCategory.NON_Standard) == 0) && (!or.IsStandardOption())) return false;
             if (((_oc & ShowOptionCategory.Mini) == 0) && (or.IsMini())) return false;
             if (((_oc & ShowOptionCategory.Standard) == 0) && (or.IsStandardOption()) && !(or.IsMini())) return false;

@@ -149,7 +149,7 @@ namespace OptionsCache
     {
         public int Compare(IInstrument x, IInstrument y)
         {
-            if ((x.Strike.Value > y.Strike.Value)&&
+            if ((x.Strike.Value == y.Strike.Value)&&
                 (x.OptType.Value == y.OptType.Value))
                 return 0; //equals
             if (x.Strike.Value > y.Strike.Value) return 1;
