@@ -111,10 +111,9 @@ namespace OptionsCache
         public T NewRecord<T>(int id) where T : BindingTypedRecord, new()
         {
             T r = new T();
-            BindingTypedRecord d = (BindingTypedRecord)r;
-            d.Id = id;
+            r.Id = id;
             foreach (var k in _cols)
-                d.AddField(k);
+                r.AddField(k);
             return r;
         }
     }
