@@ -28,11 +28,11 @@ namespace OptionsCache
 
         public IEnumerable<IInstrument> filterGroup(IEnumerable<IInstrument> group)
         {
-            int f = group.Where(i => i.Strike.Value <= Price).Count();
-            int o = f > StrikesProximityBelow ? StrikesProximityBelow : f;
+            int atOrBelowPrice = group.Where(i => i.Strike.Value <= Price).Count();
+            int below = atOrBelowPrice > StrikesProximityBelow ? StrikesProximityBelow : atOrBelowPrice;
 
-            return group.Skip(f - o)
-                        .Take(o + StrikesProximityAbove);
+            return group.Skip(atOrBelowPrice - below)
+                        .Take(below + StrikesProximityAbove);
         }
     }
 }
