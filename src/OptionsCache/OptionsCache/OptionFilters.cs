@@ -18,14 +18,14 @@ namespace OptionsCache
             return filter(instr);
         }
 
-        private bool filter(IInstrument or)
+        private bool filter(IInstrument instr)
         {
-            if (((_oc & ShowOptionCategory.Weekly) == 0) && (or.ExpirType.Value == ExpiryType.Weekly)) return false;
-            if (((_oc & ShowOptionCategory.AtExpiration) == 0) && (or.ExpirType.Value == ExpiryType.AM)) return false;
-            if (((_oc & ShowOptionCategory.EndOfMonth) == 0) && (or.ExpirType.Value == ExpiryType.EndOfMonth)) return false;
-            if (((_oc & ShowOptionCategory.NON_Standard) == 0) && (!or.IsStandardOption())) return false;
-            if (((_oc & ShowOptionCategory.Mini) == 0) && (or.IsMini())) return false;
-            if (((_oc & ShowOptionCategory.Standard) == 0) && (or.IsStandardOption()) && !(or.IsMini())) return false;
+            if (((_oc & ShowOptionCategory.Weekly) == 0) && (instr.ExpirType.Value == ExpiryType.Weekly)) return false;
+            if (((_oc & ShowOptionCategory.AtExpiration) == 0) && (instr.ExpirType.Value == ExpiryType.AM)) return false;
+            if (((_oc & ShowOptionCategory.EndOfMonth) == 0) && (instr.ExpirType.Value == ExpiryType.EndOfMonth)) return false;
+            if (((_oc & ShowOptionCategory.NON_Standard) == 0) && (!instr.IsStandardOption())) return false;
+            if (((_oc & ShowOptionCategory.Mini) == 0) && (instr.IsMini())) return false;
+            if (((_oc & ShowOptionCategory.Standard) == 0) && (instr.IsStandardOption()) && !(instr.IsMini())) return false;
 
             return true;
         }
@@ -61,15 +61,15 @@ namespace OptionsCache
             return filter(instr);
         }
 
-        private bool filter(IInstrument or)
+        private bool filter(IInstrument instr)
         {
-            if (or.Expiration.Value <= this.WeekAhead)
+            if (instr.Expiration.Value <= this.WeekAhead)
                 return false;
 
-            if ((or.ExpirType.Value != ExpiryType.Quaterly) && (or.ExpirType.Value != ExpiryType.EndOfMonth))
+            if ((instr.ExpirType.Value != ExpiryType.Quaterly) && (instr.ExpirType.Value != ExpiryType.EndOfMonth))
                 return false;
 
-            if (!(or.IsStandardOption()) || (or.IsMini())) 
+            if (!(instr.IsStandardOption()) || (instr.IsMini())) 
                 return false;
 
             return true;
