@@ -25,7 +25,7 @@ namespace OptionsCache.Tests
         public void CategoryFiltersHideTheCategoriesWhoseFlagIsOff()
         {
             ShowOptionCategory standards = ShowOptionCategory.Standard | ShowOptionCategory.NON_Standard;
-            Instrument monthly = Option(Jan, 100);
+            Instrument quarterly = Option(Jan, 100);
             Instrument weekly = Option(Jan, 100, OptionType.Call, ExpiryType.Weekly);
             Instrument am = Option(Jan, 100, OptionType.Call, ExpiryType.AM);
             Instrument endOfMonth = Option(Jan, 100, OptionType.Call, ExpiryType.EndOfMonth);
@@ -35,7 +35,7 @@ namespace OptionsCache.Tests
             other.UnderlyingSymbol.Value = "ABC";
 
             OptionCategoryFilter few = new OptionCategoryFilter(standards);
-            Assert.True(few.Match(monthly));
+            Assert.True(few.Match(quarterly));
             Assert.False(few.Match(weekly));
             Assert.False(few.Match(am));
             Assert.False(few.Match(endOfMonth));
@@ -46,7 +46,7 @@ namespace OptionsCache.Tests
             OptionsFilter xyz = new OptionsFilter(standards);
             Assert.True(xyz.Match(other));
             xyz.Underlyings = new string[] { "XYZ" };
-            Assert.True(xyz.Match(monthly));
+            Assert.True(xyz.Match(quarterly));
             Assert.False(xyz.Match(other));
             Assert.False(xyz.Match(weekly));
             Assert.True(new EmptyFilter().Match(weekly));
